@@ -7,6 +7,7 @@ using EPiServer.Core;
 using EPiServer.PlugIn;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace EPiServer.Research
 {
@@ -78,6 +79,7 @@ namespace EPiServer.Research
         /// Lists the available pagemode settings
         /// </summary>
         /// <returns>List with PageMode settings</returns>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public IList<PageGuideSettings> ListGuides()
         {
             // Configuration is re-read on each call, and its entries are written into the
@@ -118,10 +120,11 @@ namespace EPiServer.Research
         /// <param name="guideName">Name of the preset.</param>
         /// <param name="settings">Instance of PageGuideSettings to be retrieved.</param>
         /// <returns>true if settings are found, false if not.</returns>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public bool TryLoad(string guideName, out PageGuideSettings settings)
         {
-            // Finds configuration guides only after ListGuides has run at least once on this
-            // instance.
+            // Merges the configuration guides first, as ListGuides does.
+            ListGuides();
             return _guides.TryGetValue(guideName, out settings);
         }
     }

@@ -61,6 +61,8 @@ namespace Tests
             Assert.True(provider.TryLoad("Report", out PageGuideSettings report));
             Assert.Equal(new[] { "Summary", "Author", "Body" }, report.Properties);
             Assert.False(provider.TryLoad("Nothing", out _));
+            Assert.True(new GuideList().TryLoad("Event", out PageGuideSettings configured));
+            Assert.Equal("EventPage", configured.PageTypeName);
         }
 
         [Fact]
