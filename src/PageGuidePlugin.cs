@@ -19,17 +19,17 @@ namespace EPiServer.Research
     [ModuleDependency(typeof(InitializationModule))]
     public class PageGuidePlugin : IInitializableModule
     {
-        private bool _eventsAttached = false;
+        private bool _initialized = false;
 
         public void Initialize(InitializationEngine context)
         {
             // The flag makes a repeated Initialize call leave the provider as it is.
-            if (!_eventsAttached)
+            if (!_initialized)
             {
                 // Replaces the built-in guide list with this one, so both plug-in and
                 // configuration guides are offered.
                 PageGuideSettingsProvider.Instance = GuideList.Instance;
-                _eventsAttached = true;
+                _initialized = true;
             }
         }
 
