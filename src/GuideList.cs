@@ -86,11 +86,11 @@ namespace EPiServer.Research
             // dictionary so TryLoad sees them afterwards.
             foreach (PageGuideElement element in EPiServer.Configuration.Settings.Instance.Parent.PageGuides)
             {
-                var pms = new PageGuideSettings();
+                var settings = new PageGuideSettings();
                 PageReference pr;
                 if (PageReference.TryParse(element.DestinationPageId, out pr))
                 {
-                    pms.DestinationPageId = pr;
+                    settings.DestinationPageId = pr;
                 }
                 else
                 {
@@ -98,17 +98,17 @@ namespace EPiServer.Research
                     // silently.
                     continue;
                 }
-                pms.Title = element.Title;
-                pms.PageTypeName = element.PageTypeName;
-                pms.Name = element.Name;
+                settings.Title = element.Title;
+                settings.PageTypeName = element.PageTypeName;
+                settings.Name = element.Name;
                 foreach (PagePropertyElement property in element.VisibleProperties)
                 {
-                    pms.Properties.Add(property.PropertyName);
+                    settings.Properties.Add(property.PropertyName);
                 }
 
                 // Indexer assignment lets a configured guide replace a plug-in guide with the same
                 // name instead of throwing.
-                _guides[pms.Name] = pms;
+                _guides[settings.Name] = settings;
             }
 
             return _guides.Values.ToList();
